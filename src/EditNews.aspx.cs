@@ -237,7 +237,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
                 //生成页面
                 hp.Append(htmlTemplate);
                 hp.Replace("{$Hope_Skin$}", cmsPage.SitSkinName());
-                string pageLoc = config.Hope_SitUrl + "Html\\" + Convert.ToDateTime(dr["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-", "") + dr["YX_ID"] + ".htm";
+                string pageLoc = Server.MapPath("~") + "/Html\\" + Convert.ToDateTime(dr["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-", "") + dr["YX_ID"] + ".htm";
                 config.SetHtml(hp, pageLoc);
             }
         }

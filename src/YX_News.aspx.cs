@@ -296,10 +296,10 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                     sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" order by YX_ID desc";
                     break;
                 case 1:
-                    sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" and YX_SH=0 order by YX_ID desc";
+                    sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" and YX_NewsSH=0 order by YX_ID desc";
                     break;
                 case 2:
-                    sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" and YX_SH=1 order by YX_ID desc";
+                    sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" and YX_NewsSH=1 order by YX_ID desc";
                     break;
                 default:
                     break;
@@ -395,10 +395,10 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                 sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" order by YX_ID desc";
                 break;
             case 1:
-                sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" and YX_SH=0 order by YX_ID desc";
+                sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" and YX_NewsSH=0 order by YX_ID desc";
                 break;
             case 2:
-                sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" and YX_SH=1 order by YX_ID desc";
+                sql="select * from YX_CmsArticle where YX_ChannelID="+YX_ChannelID+" and YX_NewsSH=1 order by YX_ID desc";
                 break;
             default:
                 break;
