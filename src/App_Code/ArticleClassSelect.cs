@@ -21,7 +21,7 @@ namespace DrabeTra
             {
                 int depth = Convert.ToInt32(dr["YX_DePath"]);
                 writer.Write("<option value=\"" + dr["YX_ID"] + "\"" + (Convert.ToInt32(dr["YX_ID"]) == SelectID ? " selected" : "") + ">"
-                    + (depth > 0 ? new string('　', depth) + "├" : "") + HttpUtility.HtmlEncode(dr["YX_ClassName"].ToString()) + "</option>");
+                    + (depth > 0 ? new string('　', depth) + "├" : "") + dr["YX_ClassName"] + "</option>");
             }
             writer.Write("</select>");
         }

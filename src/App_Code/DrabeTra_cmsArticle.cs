@@ -36,10 +36,8 @@ namespace DrabeTra
                 YXStat1 = Convert.ToInt32(dr["YX_Stat1"]);
                 YXStat2 = Convert.ToInt32(dr["YX_Stat2"]);
                 YXStat3 = Convert.ToInt32(dr["YX_Stat3"]);
-                YXViewNum = Convert.ToInt32(dr["YX_ViewNum"]);
                 YXContent1 = dr["YX_Content"].ToString();
                 YXAddtime = Convert.ToDateTime(dr["YX_Addtime"]);
-                YXChannelID = Convert.ToInt32(dr["YX_ChannelID"]);
             }
             dr.Close();
             Sql.Close();
