@@ -58,15 +58,15 @@ namespace DrabeTra
             YX_sql Sql = new YX_sql();
             Sql.Open();
             SqlCommand cmd = new SqlCommand(sql, Sql.con);
-            cmd.Parameters.AddWithValue("@NewsTitle", YXnestitle ?? "");
+            cmd.Parameters.AddWithValue("@NewsTitle", YXnestitle);
             cmd.Parameters.AddWithValue("@NewsClass", YXnewsclass);
             cmd.Parameters.AddWithValue("@NewsSH", YXNewsSH);
-            cmd.Parameters.AddWithValue("@PicUrl", YXPicUrl ?? "");
+            cmd.Parameters.AddWithValue("@PicUrl", YXPicUrl);
             cmd.Parameters.AddWithValue("@ShowPic", YXShowPic);
             cmd.Parameters.AddWithValue("@Stat1", YXStat1);
             cmd.Parameters.AddWithValue("@Stat2", YXStat2);
             cmd.Parameters.AddWithValue("@Stat3", YXStat3);
-            cmd.Parameters.AddWithValue("@Content", YXContent1 ?? "");
+            cmd.Parameters.AddWithValue("@Content", YXContent1);
             cmd.Parameters.AddWithValue("@Addtime", YXAddtime);
             cmd.Parameters.AddWithValue("@ChannelID", YXChannelID);
             cmd.ExecuteNonQuery();
