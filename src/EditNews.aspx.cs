@@ -21,7 +21,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         string ID = Request.QueryString["YX_MID"];
         string filterWord = DrabeTra.DrabeTra_fc.Check_num(ID);//非法数字返回空字符串则说明参数为非数值
         DrabeTra.DrabeTra_cmsArticle cms = new DrabeTra.DrabeTra_cmsArticle();
-        cms.retNews(Convert.ToInt16(ID));
+        cms.retNews(Convert.ToInt32(ID));
         if(!IsPostBack)
         {
             FreeTextBox1.Text = cms.YXContent1;
@@ -121,7 +121,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         cms.YXContent1 = FreeTextBox1.Text;
         cms.YXChannelID = Convert.ToInt32(Request["ChannelID"]);
         cms.YXAddtime = DateTime.Now;
-        cms.updatenews(Convert.ToInt16(ID));       
+        cms.updatenews(Convert.ToInt32(ID));       
         genhtmlpage();        
         DrabeTra.DrabeTra_fc.Show_Msg("操作成功！", "YX_News.aspx?YX_FS=Admin&ChannelID=" + Request["ChannelID"]);
     }
@@ -243,6 +243,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         }
         catch (Exception)
         {
+            DrabeTra.DrabeTra_fc.Show_Msg("生成静态页面失败！");
         }
         finally
         {

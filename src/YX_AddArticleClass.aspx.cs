@@ -84,6 +84,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         SqlDataAdapter da = new SqlDataAdapter(sql, Sql.con);
         DataSet ds = new DataSet();
         da.Fill(ds, "NewClass");
+        Sql.Close();
         DataTable table = ds.Tables["NewClass"];
         DataRow dr = table.Rows[0];
         string ClassName = "";
@@ -123,6 +124,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         int OrderID = Convert.ToInt16(ds.Tables["isdel"].Rows[0]["YX_OrderID"]);
         if (child != 0)
         {
+            Sql.Close();
             Response.Write("<script>alert(\"不能删除该栏目,要删除改栏目请删除该栏目下的自栏目！\");history.back();</script>");
             Response.End();
         }
@@ -158,8 +160,9 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
             sql = "update YX_Article_CMSClass set YX_OrderID=YX_OrderID-1 where YX_OrderID>" + OrderID + "";
             SqlCommand cmd5 = new SqlCommand(sql, Sql.con);
             cmd5.ExecuteNonQuery();
-            sql = "delete from YX_Product where YX_Class=" + YX_ID + "";
+            sql = "delete from YX_CmsArticle where YX_NewsClass=" + YX_ID + "";
             Sql.YX_ExecSql(sql);
+            Sql.Close();
             Response.Redirect("YX_AddArticleClass.aspx?YX_SF=Manage&ChannelID=" + Request["ChannelId"]);
         }
         Sql.Close();
@@ -190,6 +193,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         catch (Exception ex)
         {
             Response.Write(ex.Message);
+            Response.End();
             return false;
         }
         finally

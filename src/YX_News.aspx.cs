@@ -46,7 +46,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             }
             else if (Request.QueryString["YX_FS"]=="Del")
             {
-                int mid=Convert.ToInt16( Request.QueryString["YX_MID"]);
+                int mid=Convert.ToInt32( Request.QueryString["YX_MID"]);
                 RALTAFEN.Pages.ArticleCMS art=new RALTAFEN.Pages.ArticleCMS();
                 art.DelHtmlFile(art.GetHtmlFileName(mid.ToString()));
 
@@ -58,6 +58,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             }
             else
             {
+                Exc_sql.Close();
                 CheckBox1.Checked=true;
                 Panel2.Visible=false;
                 Panel1.Visible=true;
@@ -587,6 +588,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                     art.DelHtmlFile(art.GetHtmlFileName(dr["YX_ID"].ToString()));
                 }
                 dr.Close();
+                Exc_sql.Close();
 
                 sql="delete from YX_CmsArticle where YX_ChannelID="+Convert.ToInt32(Request["ChannelID"]);
             }
@@ -595,11 +597,13 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                 sql="update YX_CmsArticle set YX_NewsSH=1 where YX_ChannelID="+Convert.ToInt32(Request["ChannelID"]);
             }
             exc_sql.YX_ExecSql(sql);
+            exc_sql.Close();
             string a="操作成功"; 
             DrabeTra.DrabeTra_fc.Show_Msg(a,Request.CurrentExecutionFilePath+"?iPage=1&YX_fla="+this.YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"]);
         }
         else
         {
+            exc_sql.Close();
             DrabeTra.DrabeTra_fc.Show_Msg("请选择项");
         }      
     }

@@ -33,14 +33,16 @@ class SqlServer
         while (true)
         {
             TcpClient client = listener.AcceptTcpClient();
+            client.NoDelay = true;
             new Thread(() => Serve(client)) { IsBackground = true }.Start();
         }
     }
 
-    // T-SQL that SQLite lacks: "select top N ..." and a schema's identity columns and N'' literals.
+    // T-SQL that SQLite lacks: "select top N ...", @@IDENTITY and a schema's identity columns and N'' literals.
     static string Translate(string sql)
     {
         sql = Regex.Replace(sql, @"^\s*select\s+top\s+(\d+)\s+(.*)$", "select $2 limit $1", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        sql = sql.Replace("@@IDENTITY", "last_insert_rowid()");
         sql = Regex.Replace(sql, @"int\s+identity\(1,1\)\s+primary key", "integer primary key autoincrement", RegexOptions.IgnoreCase);
         return Regex.Replace(sql, @"\bN'", "'");
     }

@@ -7,7 +7,7 @@ public class ArticleTests
 {
     const string Admin = "YX_News.aspx?YX_FS=Admin&ChannelID=1";
 
-    static string AddArticle(string title, string classId, params string[] fields) =>
+    internal static string AddArticle(string title, string classId, params string[] fields) =>
         Post("YX_News.aspx?ChannelID=1", new[] { "CH2", title, "classroot", classId, "imgUrl", "", "FreeTextBox1", "正文" + title, "HiddenField1", "1", "Button1", "添加" }.Concat(fields).ToArray());
 
     static string LeafClass() { string name = Unique("类"); AddClass(name); return ClassId(name); }
@@ -146,6 +146,7 @@ public class ArticleTests
     public void EditShowsTheArticleAndRegeneratesItsPage()
     {
         string cid = LeafClass(), title = Unique("原标题"), changed = Unique("新标题");
+        Sql("insert into YX_CmsArticle (YX_ID) values (40000); delete from YX_CmsArticle where YX_ID=40000"); // ids past 32767
         AddArticle(title, cid, "CH15", "on", "CheckBox1", "on");
         Match row = Row(Get(Admin), title);
         string url = "EditNews.aspx?YX_MID=" + row.Groups[1].Value + "&ChannelID=1", form = Get(url);

@@ -47,11 +47,13 @@ public class CategoryTests
         string parent = Unique("父"), child = Unique("子"), after = Unique("又");
         AddClass(parent);
         AddClass(child, ClassId(parent));
-        string parentId = ClassId(parent);
+        string parentId = ClassId(parent), article = Unique("文章");
+        ArticleTests.AddArticle(article, ClassId(child));
         Assert.Contains("不能删除该栏目", Get("YX_AddArticleClass.aspx?YX_SF=Del&YX_MID=" + parentId + "&ChannelID=1"));
         Assert.Contains(parent, Manage());
 
         Assert.DoesNotContain(child, Get("YX_AddArticleClass.aspx?YX_SF=Del&YX_MID=" + ClassId(child) + "&ChannelID=1"));
+        Assert.DoesNotContain(article, Get("YX_News.aspx?YX_FS=Admin&ChannelID=1"));
         string list = Get("YX_AddArticleClass.aspx?YX_SF=Del&YX_MID=" + parentId + "&ChannelID=1");
         Assert.DoesNotContain(parent, list);
         AddClass(after);

@@ -29,5 +29,13 @@ static class Site
     public static string AddClass(string name, string parent = "0") =>
         Post("YX_AddArticleClass.aspx?ChannelID=1", "ClassName", name, "Keys_Words", name, "content1", "说明", "classroot", parent, "HiddenField1", "1", "Button1", "添加");
 
+    // Runs SQL on the SQL Server stand-in's database file, for rows no page can make.
+    public static void Sql(string sql)
+    {
+        using var db = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(AppContext.BaseDirectory, "../../../../.run/YX_CMS.db"));
+        db.Open();
+        new Microsoft.Data.Sqlite.SqliteCommand(sql, db).ExecuteNonQuery();
+    }
+
     public static string Unique(string name) => name + Guid.NewGuid().ToString("N").Substring(0, 6);
 }

@@ -38,6 +38,7 @@ namespace DrabeTra
                 YXStat3 = Convert.ToInt32(dr["YX_Stat3"]);
                 YXContent1 = dr["YX_Content"].ToString();
                 YXAddtime = Convert.ToDateTime(dr["YX_Addtime"]);
+                YXChannelID = Convert.ToInt32(dr["YX_ChannelID"]);
             }
             dr.Close();
             Sql.Close();
@@ -69,8 +70,14 @@ namespace DrabeTra
             cmd.Parameters.AddWithValue("@Content", YXContent1);
             cmd.Parameters.AddWithValue("@Addtime", YXAddtime);
             cmd.Parameters.AddWithValue("@ChannelID", YXChannelID);
-            cmd.ExecuteNonQuery();
-            Sql.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                Sql.Close();
+            }
         }
     }
 }

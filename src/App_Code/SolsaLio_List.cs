@@ -41,7 +41,7 @@ namespace DrabeTra
             cmd.Parameters.AddWithValue("@KeyWords", keywords);
             cmd.Parameters.AddWithValue("@Readme", content ?? "");
             cmd.ExecuteNonQuery();
-            int YX_ID = SolsaLio_DB.Retint("select max(YX_ID) from YX_Article_CMSClass");
+            int YX_ID = Convert.ToInt32(new SqlCommand("select @@IDENTITY", Sql.con).ExecuteScalar());
             Sql.YX_ExecSql("update YX_Article_CMSClass set YX_NextID=" + YX_ID + " where YX_ID=" + PrevID);
             Sql.YX_ExecSql("update YX_Article_CMSClass set YX_Child=YX_Child+1 where YX_ID=" + roots);
             Sql.Close();

@@ -26,10 +26,6 @@ create table YX_Article_CMSClass (
     YX_NextID int default 0,
     YX_PageType int default 0
 );
-create table YX_Product (
-    YX_ID int identity(1,1) primary key,
-    YX_Class int
-);
 create table YX_CmsArticle (
     YX_ID int identity(1,1) primary key,
     YX_NewsTitle nvarchar(200),
