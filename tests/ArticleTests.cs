@@ -5,7 +5,7 @@ using static Site;
 
 public class ArticleTests
 {
-    const string Admin = "YX_News.aspx?YX_FS=Admin&ChannelID=1";
+    internal const string Admin = "YX_News.aspx?YX_FS=Admin&ChannelID=1";
 
     internal static string AddArticle(string title, string classId, params string[] fields) =>
         Post("YX_News.aspx?ChannelID=1", new[] { "CH2", title, "classroot", classId, "imgUrl", "", "FreeTextBox1", "正文" + title, "HiddenField1", "1", "Button1", "添加" }.Concat(fields).ToArray());

@@ -53,7 +53,7 @@ public class CategoryTests
         Assert.Contains(parent, Manage());
 
         Assert.DoesNotContain(child, Get("YX_AddArticleClass.aspx?YX_SF=Del&YX_MID=" + ClassId(child) + "&ChannelID=1"));
-        Assert.DoesNotContain(article, Get("YX_News.aspx?YX_FS=Admin&ChannelID=1"));
+        Assert.DoesNotContain(article, Get(ArticleTests.Admin));
         string list = Get("YX_AddArticleClass.aspx?YX_SF=Del&YX_MID=" + parentId + "&ChannelID=1");
         Assert.DoesNotContain(parent, list);
         AddClass(after);
