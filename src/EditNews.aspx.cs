@@ -26,7 +26,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         {
             FreeTextBox1.Text = cms.YXContent1;
             news.SelectID = cms.YXnewsclass;
-            CH2.Text = cms.YXnestitle;
+            CH2.Text = cms.YXnewstitle;
             if (cms.YXStat1 == 1)
             {
                 this.CH14.Checked = true;
@@ -110,7 +110,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         //如果修改新闻,原始静态页面删除
         cmsPage.DelHtmlFile(cmsPage.GetHtmlFileName(Request.QueryString["YX_MID"]));
         DrabeTra_cmsArticle cms = new DrabeTra_cmsArticle();
-        cms.YXnestitle = this.CH2.Text;
+        cms.YXnewstitle = this.CH2.Text;
         cms.YXnewsclass = (int)short.Parse(Request.Form["classroot"]);
         cms.YXNewsSH = n;
         cms.YXPicUrl = imgUrl.Value;

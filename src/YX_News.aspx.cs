@@ -112,7 +112,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                 YX_SH =0;
             }
             DrabeTra.DrabeTra_cmsArticle cmsArticle=new DrabeTra.DrabeTra_cmsArticle();
-            cmsArticle.YXnestitle=CH2.Text;
+            cmsArticle.YXnewstitle=CH2.Text;
             cmsArticle.YXnewsclass=short.Parse(Request.Form["classroot"]);
             cmsArticle.YXNewsSH=YX_SH;
             cmsArticle.YXPicUrl=imgUrl.Value;

@@ -9,7 +9,7 @@ namespace DrabeTra
     /// </summary>
     public class DrabeTra_cmsArticle
     {
-        public string YXnestitle { get; set; }
+        public string YXnewstitle { get; set; }
         public int YXnewsclass { get; set; }
         public int YXNewsSH { get; set; }
         public string YXPicUrl { get; set; }
@@ -28,7 +28,7 @@ namespace DrabeTra
             SqlDataReader dr = Sql.Re_dr(YX_ID, "YX_CmsArticle");
             if (dr.Read())
             {
-                YXnestitle = dr["YX_NewsTitle"].ToString();
+                YXnewstitle = dr["YX_NewsTitle"].ToString();
                 YXnewsclass = Convert.ToInt32(dr["YX_NewsClass"]);
                 YXNewsSH = Convert.ToInt32(dr["YX_NewsSH"]);
                 YXPicUrl = dr["YX_PicUrl"].ToString();
@@ -59,7 +59,7 @@ namespace DrabeTra
             YX_sql Sql = new YX_sql();
             Sql.Open();
             SqlCommand cmd = new SqlCommand(sql, Sql.con);
-            cmd.Parameters.AddWithValue("@NewsTitle", YXnestitle);
+            cmd.Parameters.AddWithValue("@NewsTitle", YXnewstitle);
             cmd.Parameters.AddWithValue("@NewsClass", YXnewsclass);
             cmd.Parameters.AddWithValue("@NewsSH", YXNewsSH);
             cmd.Parameters.AddWithValue("@PicUrl", YXPicUrl);
