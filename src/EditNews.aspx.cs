@@ -111,7 +111,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         cmsPage.DelHtmlFile(cmsPage.GetHtmlFileName(Request.QueryString["YX_MID"]));
         DrabeTra_cmsArticle cms = new DrabeTra_cmsArticle();
         cms.YXnewstitle = this.CH2.Text;
-        cms.YXnewsclass = (int)short.Parse(Request.Form["classroot"]);
+        cms.YXnewsclass = short.Parse(Request.Form["classroot"]);
         cms.YXNewsSH = n;
         cms.YXPicUrl = imgUrl.Value;
         cms.YXShowPic = inshow;
@@ -138,7 +138,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         string hNews_title = "";
         string hNews_content = "";
         string hNews_addtime = "";
-        string newwsid = "";
+        string newsid = "";
         int readnums = 0;
         YX_sql Sql = new YX_sql();
         ArticleCMS cmsPage = new ArticleCMS();
@@ -148,7 +148,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
         da.Fill(ds, "SetMod");
         DataTable dt = ds.Tables["SetMod"];
         string sqlNextPrev = "";
-        string prevTitle = "";
+        string prenext = "";
         int NewClassId = 0;
         try
         {
@@ -159,7 +159,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
                 hNews_content = dr["YX_Content"].ToString();
                 hNews_addtime = dr["YX_Addtime"].ToString();
                 readnums = Convert.ToInt32(dr["YX_ViewNum"]);
-                newwsid = dr["YX_ID"].ToString();
+                newsid = dr["YX_ID"].ToString();
                 NewClassId = Convert.ToInt32(dr["YX_newsClass"]);//文章类别
 
                 //获取模板内容
@@ -175,14 +175,14 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
                 string sqlNew = "select yx_classname,yx_channelclass from YX_Article_CMSClass where  yx_id=" + NewClassId + "";
                 SqlDataReader drNew = Sql.Re_dr(sqlNew);
                 string NewClass = "";
-                string newClassId = "";
+                string channelclass = "";
                 if (drNew.Read())
                 {
-                    newClassId = drNew["yx_channelclass"].ToString();
+                    channelclass = drNew["yx_channelclass"].ToString();
                     NewClass = drNew["yx_classname"].ToString();
                 }
                 drNew.Close();
-                sqlNew = "select yx_channeldir from YX_Channel where yx_id='" + newClassId + "'";
+                sqlNew = "select yx_channeldir from YX_Channel where yx_id='" + channelclass + "'";
                 drNew = Sql.Re_dr(sqlNew);
                 if (drNew.Read())
                 {
@@ -194,7 +194,7 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
                 htmlTemplate = htmlTemplate.Replace("{$News_Addtime$}", hNews_addtime);
                 htmlTemplate = htmlTemplate.Replace("{$News_ReadNums$}", readnums.ToString());
                 htmlTemplate = htmlTemplate.Replace("{$News_Content$}", hNews_content);
-                htmlTemplate = htmlTemplate.Replace("{$News_ID$}", newwsid);
+                htmlTemplate = htmlTemplate.Replace("{$News_ID$}", newsid);
                 htmlTemplate = htmlTemplate.Replace("{$News_newtitle$}", NewClass);
                 htmlTemplate = config.GetUserTag(htmlTemplate);
                 htmlTemplate = config.ReplaceHtmlTag(htmlTemplate);
@@ -202,36 +202,36 @@ public partial class Admin_channel_YX_EditNews : System.Web.UI.Page
 
                 //判断是不是上一条
                 sqlNextPrev = "select top 1 c.YX_ID,c.YX_NewsTitle,c.YX_Addtime,a.yx_classname,c.YX_newsClass from " +
-                    " YX_CmsArticle as c inner join YX_Article_CMSClass as a on c.yx_newsclass=a.yx_id where c.YX_NewsSH=1 and c.YX_ID<" + Convert.ToInt32(newwsid) + " and c.YX_newsClass=" + NewClassId + " order by c.YX_ID desc";
+                    " YX_CmsArticle as c inner join YX_Article_CMSClass as a on c.yx_newsclass=a.yx_id where c.YX_NewsSH=1 and c.YX_ID<" + Convert.ToInt32(newsid) + " and c.YX_newsClass=" + NewClassId + " order by c.YX_ID desc";
 
                 drNew = Sql.Re_dr(sqlNextPrev);
                 if (drNew.Read())
                 {
-                    prevTitle = "上一条：<a href=" + config.Hope_SitUrl + "Html\\" + Convert.ToDateTime(drNew["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-", "")
+                    prenext = "上一条：<a href=" + config.Hope_SitUrl + "Html\\" + Convert.ToDateTime(drNew["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-", "")
                         + drNew["YX_ID"] + ".htm>" + DrabeTra_fc.newstr(drNew[1].ToString(), 18) + "...</a>";
                 }
                 else
                 {
-                    prevTitle = "上一条没有了。";
+                    prenext = "上一条没有了。";
                 }
-                htmlTemplate = htmlTemplate.Replace("{$Show_PrvTitle$}", prevTitle);
+                htmlTemplate = htmlTemplate.Replace("{$Show_PrvTitle$}", prenext);
                 drNew.Close();
 
                 //判断是不是下一条
                 sqlNextPrev = "select top 1 c.YX_ID,c.YX_NewsTitle,c.YX_Addtime,c.YX_newsClass,a.yx_classname from " +
-                    " YX_CmsArticle as c inner join YX_Article_CMSClass as a on c.yx_newsclass=a.yx_id where c.YX_NewsSH=1 and c.YX_ID>" + Convert.ToInt32(newwsid) + " and c.YX_newsClass=" + NewClassId + " order by c.YX_ID asc";
+                    " YX_CmsArticle as c inner join YX_Article_CMSClass as a on c.yx_newsclass=a.yx_id where c.YX_NewsSH=1 and c.YX_ID>" + Convert.ToInt32(newsid) + " and c.YX_newsClass=" + NewClassId + " order by c.YX_ID asc";
 
                 drNew = Sql.Re_dr(sqlNextPrev);
                 if (drNew.Read())
                 {
-                    prevTitle = "下一条：<a href=" + config.Hope_SitUrl + "Html\\" + Convert.ToDateTime(drNew["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-", "")
+                    prenext = "下一条：<a href=" + config.Hope_SitUrl + "Html\\" + Convert.ToDateTime(drNew["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-", "")
                         + drNew["YX_ID"] + ".htm>" + DrabeTra_fc.newstr(drNew[1].ToString(), 18) + "...</a>";
                 }
                 else
                 {
-                    prevTitle = "下一条没有了。";
+                    prenext = "下一条没有了。";
                 }
-                htmlTemplate = htmlTemplate.Replace("{$Show_NextTitle$}", prevTitle);
+                htmlTemplate = htmlTemplate.Replace("{$Show_NextTitle$}", prenext);
                 drNew.Close();
                 drNew.Dispose();
                 //生成页面
