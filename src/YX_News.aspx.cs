@@ -141,8 +141,8 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         mysql="Select c.YX_ID,c.YX_NewsTitle,c.YX_Content,c.YX_Addtime,c.YX_ViewNum,a.yx_classname,c.YX_newsClass from YX_CmsArticle as c inner join YX_Article_CMSClass as a on c.yx_newsclass=a.yx_id where c.YX_ChannelID="+Convert.ToInt32(Request["ChannelID"])+" and c.default_html=0";
         SetHtml(mysql);
         mysql="update YX_CMSArticle set default_html=1 where YX_ChannelID="+Convert.ToInt32(Request["ChannelID"])+" and default_html=0";
-        DrabeTra.YX_sql mytx=new DrabeTra.YX_sql();
-        mytx.YX_ExecSql(mysql);
+        DrabeTra.YX_sql exc_sql=new DrabeTra.YX_sql();
+        exc_sql.YX_ExecSql(mysql);
     }
     private void SetHtml(string sql)
     {
@@ -153,8 +153,8 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         string newsid="";
         int newsclass=0;
         DrabeTra.YX_sql exc_sql=new DrabeTra.YX_sql(); 
-        RALTAFEN.Pages.ArticleCMS hope=new RALTAFEN.Pages.ArticleCMS();
-        DrabeTra.DrabeTra_CMS cJob=new DrabeTra.DrabeTra_CMS();
+        RALTAFEN.Pages.ArticleCMS cmsPage=new RALTAFEN.Pages.ArticleCMS();
+        DrabeTra.DrabeTra_CMS config=new DrabeTra.DrabeTra_CMS();
         SqlDataAdapter da=new SqlDataAdapter(sql,exc_sql.con);
         DataSet ds=new DataSet();
         da.Fill(ds,"SetMod");		
@@ -174,12 +174,12 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             viewnum=Convert.ToInt32(dr["YX_ViewNum"]);
             newsid=dr["YX_ID"].ToString();
             newsclass=Convert.ToInt32(dr["YX_newsClass"]);
-            string cmsi="";
+            string htmlTemplate="";
             System.Text.StringBuilder s=new System.Text.StringBuilder();
-            cmsi=hope.GetArticleMob("ArticleContent", Convert.ToInt32(Request["ChannelID"]), hope.TemplateID());
-            cmsi=hope.GetUserTag(cmsi);
-            cmsi=hope.ReplaceHtmlTag(cmsi);   
-            cmsi=hope.GetStaticTag(cmsi);
+            htmlTemplate=cmsPage.GetArticleMob("ArticleContent", Convert.ToInt32(Request["ChannelID"]), cmsPage.TemplateID());
+            htmlTemplate=cmsPage.GetUserTag(htmlTemplate);
+            htmlTemplate=cmsPage.ReplaceHtmlTag(htmlTemplate);   
+            htmlTemplate=cmsPage.GetStaticTag(htmlTemplate);
 
             mysql="select yx_classname,yx_channelclass from YX_Article_CMSClass where  yx_id="+newsclass+"";
             SqlDataReader dr1 =exc_sql.Re_dr(mysql);
@@ -200,29 +200,29 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
                 classname="<a href=../"+ dr1["yx_channeldir"].ToString()+  "/ArticleList.aspx?Flag=1&ClassId="+newsclass+" target=_blank>" +   classname+"</a>";
             }
             dr1.Close();
-            cmsi=cmsi.Replace("{$News_title$}",title);
-            cmsi=cmsi.Replace("{$News_Addtime$}",addtime);
-            cmsi=cmsi.Replace("{$News_ReadNums$}",viewnum.ToString());
-            cmsi=cmsi.Replace("{$News_Content$}",content);
-            cmsi=cmsi.Replace("{$News_ID$}",newsid);
-            cmsi=cmsi.Replace("{$News_newtitle$}",classname);
+            htmlTemplate=htmlTemplate.Replace("{$News_title$}",title);
+            htmlTemplate=htmlTemplate.Replace("{$News_Addtime$}",addtime);
+            htmlTemplate=htmlTemplate.Replace("{$News_ReadNums$}",viewnum.ToString());
+            htmlTemplate=htmlTemplate.Replace("{$News_Content$}",content);
+            htmlTemplate=htmlTemplate.Replace("{$News_ID$}",newsid);
+            htmlTemplate=htmlTemplate.Replace("{$News_newtitle$}",classname);
 
-            cmsi=cJob.GetUserTag(cmsi);
-            cmsi=cJob.ReplaceHtmlTag(cmsi);   
-            cmsi=cJob.GetStaticTag(cmsi);   
+            htmlTemplate=config.GetUserTag(htmlTemplate);
+            htmlTemplate=config.ReplaceHtmlTag(htmlTemplate);   
+            htmlTemplate=config.GetStaticTag(htmlTemplate);   
 
             mysql="select top 1 c.YX_ID,c.YX_NewsTitle,c.YX_Addtime,a.yx_classname,c.YX_newsClass from  YX_CmsArticle as c inner join YX_Article_CMSClass as a on c.yx_newsclass=a.yx_id where c.YX_NewsSH=1 and c.YX_ID<"+Convert.ToInt32(newsid)+" and c.YX_newsClass="+newsclass+" order by c.YX_ID desc";
             
             dr1 =exc_sql.Re_dr(mysql);
             if(dr1.Read())
             {
-                prenext="上一条：<a href="+cJob.Hope_SitUrl+"Html\\" +Convert.ToDateTime(dr1["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-","") +dr1["YX_ID"] + ".htm>"+ DrabeTra.DrabeTra_fc.newstr(dr1[1].ToString(),18)+"...</a>";
+                prenext="上一条：<a href="+config.Hope_SitUrl+"Html\\" +Convert.ToDateTime(dr1["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-","") +dr1["YX_ID"] + ".htm>"+ DrabeTra.DrabeTra_fc.newstr(dr1[1].ToString(),18)+"...</a>";
             }
             else
             {
                 prenext="上一条没有了。";
             }
-            cmsi=cmsi.Replace("{$Show_PrvTitle$}",prenext);
+            htmlTemplate=htmlTemplate.Replace("{$Show_PrvTitle$}",prenext);
             dr1.Close();
 
 
@@ -230,19 +230,19 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             dr1 =exc_sql.Re_dr(mysql);
             if(dr1.Read())
             {
-                prenext="下一条：<a href="+cJob.Hope_SitUrl+"Html\\" +Convert.ToDateTime(dr1["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-","") +dr1["YX_ID"] + ".htm>"+ DrabeTra.DrabeTra_fc.newstr(dr1[1].ToString(),18)+"...</a>";
+                prenext="下一条：<a href="+config.Hope_SitUrl+"Html\\" +Convert.ToDateTime(dr1["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-","") +dr1["YX_ID"] + ".htm>"+ DrabeTra.DrabeTra_fc.newstr(dr1[1].ToString(),18)+"...</a>";
             }
             else
             {
                 prenext="下一条没有了。";
             }
-            cmsi=cmsi.Replace("{$Show_NextTitle$}",prenext);
+            htmlTemplate=htmlTemplate.Replace("{$Show_NextTitle$}",prenext);
             dr1.Close();dr1.Dispose();
-            s.Append(cmsi);
-            s.Replace("{$Hope_Skin$}",hope.SitSkinName());
+            s.Append(htmlTemplate);
+            s.Replace("{$Hope_Skin$}",cmsPage.SitSkinName());
             string path="";
             path=System.Web.HttpContext.Current.Server.MapPath("~")+"/Html\\"+Convert.ToDateTime( dr["YX_Addtime"]).ToString("ss-mm-hh-dd-MM").Replace("-","") +dr["YX_ID"] + ".htm";
-            cJob.SetHtml(s,path);
+            config.SetHtml(s,path);
         }
         exc_sql.Close();
 
@@ -265,8 +265,8 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
         DrabeTra.SolsaLio_DB db= new  DrabeTra.SolsaLio_DB();
 
         DataSet dh=db.Db_ds(sql,"isdel") ;
-        int isdel=Convert.ToInt16(dh.Tables["isdel"].Rows[0]["YX_Child"]);        
-        if(isdel !=0)
+        int child=Convert.ToInt16(dh.Tables["isdel"].Rows[0]["YX_Child"]);        
+        if(child !=0)
         {
             return  false; 
         }
@@ -349,13 +349,13 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
 
         if (!ps.IsFirstPage)
         {
-             prev.NavigateUrl =Request.CurrentExecutionFilePath +"?iPage=" +Convert.ToInt32(ipage-1) +"&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];       
+             prev.NavigateUrl =Request.CurrentExecutionFilePath +"?iPage=" +(ipage-1) +"&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];       
         }        
         start.NavigateUrl=Request.CurrentExecutionFilePath  +"?iPage=1&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];
         
         if (!ps.IsLastPage )
         {
-            next.NavigateUrl=Request.CurrentExecutionFilePath  +"?ipage=" + Convert.ToInt32(ipage+1)+"&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];                   
+            next.NavigateUrl=Request.CurrentExecutionFilePath  +"?ipage=" + (ipage+1)+"&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];                   
         }
         max.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage="+ps.PageCount +"&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];
 
@@ -431,13 +431,13 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
 
         if (!ps.IsFirstPage)
         {
-             prev.NavigateUrl =Request.CurrentExecutionFilePath +"?iPage=" +Convert.ToInt32(ipage-1)+"&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];       
+             prev.NavigateUrl =Request.CurrentExecutionFilePath +"?iPage=" +(ipage-1)+"&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];       
         }        
         start.NavigateUrl=Request.CurrentExecutionFilePath  +"?iPage=1&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];
         
         if (!ps.IsLastPage )
         {
-            next.NavigateUrl=Request.CurrentExecutionFilePath  +"?ipage=" + Convert.ToInt32(ipage+1)+"&YX_fla="+YX_flag +"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];                   
+            next.NavigateUrl=Request.CurrentExecutionFilePath  +"?ipage=" + (ipage+1)+"&YX_fla="+YX_flag +"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];                   
         }
         max.NavigateUrl=Request.CurrentExecutionFilePath +"?iPage="+ps.PageCount+"&YX_fla="+YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"];
 
@@ -598,8 +598,7 @@ public partial class Admin_channel_YX_News : System.Web.UI.Page
             }
             exc_sql.YX_ExecSql(sql);
             exc_sql.Close();
-            string a="操作成功"; 
-            DrabeTra.DrabeTra_fc.Show_Msg(a,Request.CurrentExecutionFilePath+"?iPage=1&YX_fla="+this.YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"]);
+            DrabeTra.DrabeTra_fc.Show_Msg("操作成功",Request.CurrentExecutionFilePath+"?iPage=1&YX_fla="+this.YX_flag+"&classroot="+classid+"&YX_FS="+Request.QueryString["YX_FS"]+"&ChannelID="+Request["ChannelID"]);
         }
         else
         {
