@@ -39,7 +39,6 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
     }
     protected void Button1_Click(object sender, EventArgs e)
     {
-        SolsaLio_DB Sql = new SolsaLio_DB();
         SolsaLio_List cls = new SolsaLio_List();
         int roots = Convert.ToInt16(Request.Form["classroot"]);
         string classname = this.ClassName.Text;
@@ -51,7 +50,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         {
             republic = 1;
         }
-        if (check_name(classname.ToString()))
+        if (check_name(classname))
         {
            
             cls.Add_ArticleClass(roots,classname,keywords,content,ChannelId,republic);           
@@ -88,7 +87,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
         DataTable table = ds.Tables["NewClass"];
         DataRow dr = table.Rows[0];
         string ClassName = "";
-        string UcName = "";
+        string Indent = "";
         if (table.Rows.Count > 0)
         {
             if (Convert.ToInt16(dr["YX_ParentID"]) == 0)
@@ -99,9 +98,9 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
             {
                 for (int i = Convert.ToInt16(dr["YX_DePath"]), j = 0; j < i; j++)
                 {
-                    UcName += "&nbsp;&nbsp;&nbsp;";                    
+                    Indent += "&nbsp;&nbsp;&nbsp;";                    
                 }
-                ClassName = ClassName +UcName+ "&nbsp;&nbsp;&nbsp;├" + dr["YX_ClassName"].ToString();
+                ClassName = ClassName +Indent+ "&nbsp;&nbsp;&nbsp;├" + dr["YX_ClassName"].ToString();
             }
             return ClassName;
         }
@@ -204,8 +203,7 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
     public string ShowPage(int PageType)
     {
         string str="";
-        int i = PageType;
-        switch (i)
+        switch (PageType)
         {
             case 1:
                 str = "单页";
