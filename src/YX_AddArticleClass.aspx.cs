@@ -40,20 +40,20 @@ public partial class Admin_channel_YX_AddArticleClass : System.Web.UI.Page
     protected void Button1_Click(object sender, EventArgs e)
     {
         SolsaLio_List cls = new SolsaLio_List();
-        int roots = Convert.ToInt16(Request.Form["classroot"]);
+        int ParentID = Convert.ToInt16(Request.Form["classroot"]);
         string classname = this.ClassName.Text;
         string keywords = this.Keys_Words.Text;
         string content = Request.Form["content1"];
         int ChannelId = Convert.ToInt16(HiddenField1.Value);
-        int republic = 0;
+        int PageType = 0;
         if (CheckBox1.Checked)
         {
-            republic = 1;
+            PageType = 1;
         }
         if (check_name(classname))
         {
            
-            cls.Add_ArticleClass(roots,classname,keywords,content,ChannelId,republic);           
+            cls.Add_ArticleClass(ParentID,classname,keywords,content,ChannelId,PageType);           
             DrabeTra.DrabeTra_fc.Show_Msg("操作成功！", "YX_AddArticleClass.aspx?ChannelID=" + Request["ChannelID"]);
         }
         else
